@@ -48,7 +48,7 @@ public class GameTests
 	static GameObject[] Bars() { return Scene.objects.Where(o => o.name.StartsWith("bar_")).ToArray(); }
 	static int Bars(string color) { return Bars().Count(b => b.name == "bar_" + color + "(Clone)"); }
 
-	// Hits a bar of the ball's colour, then waits out the 0.3 s lock; the rest of the frames.
+	// Hits a bar of the ball's colour, then waits out the 0.3 s lock, once for each hit.
 	static void Score(int hits)
 	{
 		for (int i = 0; i < hits; i++) Run("hit " + Colors[(int)Ball("currentBallColor")], "wait 0.3");
