@@ -69,6 +69,12 @@ public class GameTests
 		Assert.Equal(bars, slots.Select(s => Math.Round(s) % Math.Round(360 / unit)).Distinct().Count());
 	}
 
+	// Loads the stage again and again until one start puts a bar on slot 0 of the ring.
+	static bool SlotZeroTaken(string stage)
+	{
+		return Enumerable.Range(0, 30).Any(_ => { Run("load " + stage, "wait 0.1"); return ((float[])Ball("barAngle")).Contains(0); });
+	}
+
 	[Fact]
 	public void MenuClickShowsTheStageChoice()
 	{
@@ -118,6 +124,7 @@ public class GameTests
 	[Fact]
 	public void Stage08ScoresLevelsUpAndWinsTheTrophy()
 	{
+		Assert.True(SlotZeroTaken("2_PlayGame_08"));
 		Run("load 2_PlayGame_08", "wait 0.1");
 		CheckRing(5, 45);
 		Assert.Equal(5, Bars("Blue"));
@@ -168,6 +175,7 @@ public class GameTests
 	[Fact]
 	public void Stage10HasSixBarsOnTenSlotsAndEndsOutsideTheRing()
 	{
+		Assert.True(SlotZeroTaken("2_PlayGame_10"));
 		Run("load 2_PlayGame_10", "wait 3.2");
 		CheckRing(6, 36);
 		Assert.Equal(3, Bars("Green"));
@@ -184,6 +192,7 @@ public class GameTests
 	[Fact]
 	public void Stage12HasEightBarsOnTwelveSlotsAndYellowFromLevel2()
 	{
+		Assert.True(SlotZeroTaken("2_PlayGame_12"));
 		Run("load 2_PlayGame_12", "wait 3.2");
 		CheckRing(8, 30);
 		Assert.Equal(0, Bars("Yellow"));

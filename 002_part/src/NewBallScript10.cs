@@ -296,10 +296,9 @@ public class NewBallScript10 : MonoBehaviour
 	
 	public virtual bool containsValueBool(int random)
 	{
-		for (int x = 0; x < numOfBarMax; x++)
+		for (int x = 0; x < numOfBar; x++)
 		{
-			// A newly allocated barAngle is all zeros, so slot 0 counts as taken until every entry
-			// has been written.
+			// Only the bars placed so far count; entries not yet written are skipped.
 			if (random == barAngle[x])
 				return true;
 		}

@@ -278,7 +278,7 @@ public class NewBallScript12 : MonoBehaviour {
 
     // Checking bar angle value.
     public bool containsValueBool(int random) {
-        for (int i = 0; i < numOfBarMax; i++) {
+        for (int i = 0; i < numOfBar; i++) {
             if (barAngle[i] == random)
                 return true;
         }

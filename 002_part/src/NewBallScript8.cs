@@ -324,9 +324,8 @@ public class NewBallScript8 : MonoBehaviour
 	}
 	
 	public bool containsValueBool (int random) {
-      for (var i = 0; i < numOfBarMax; i ++) {
-         // Compares against slot indices in barAngle; slots never filled in a freshly made array
-         // read as 0, so slot 0 counts as taken until refilled.
+      for (var i = 0; i < numOfBar; i ++) {
+         // Compares against the slot indices of the bars placed so far in barAngle.
          if (random == barAngle[i]) {
             return true;
          }
