@@ -105,7 +105,6 @@ public class NewBallScript10 : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		bool iw = true;
 		// No bars exist before Start has filled the array, so this frame skips the rotation.
 		if (barArray[0] != null)
 		{
@@ -130,28 +129,28 @@ public class NewBallScript10 : MonoBehaviour
 		{
 			// levelDesign clears flag_levelChange, so a level is applied once while the score sits
 			// on its threshold.
-			if (flag_levelChange == iw)
+			if (flag_levelChange)
 				levelDesign(2); 
 		}
 		else if (countBar_score == 19)
 			flag_levelChange = true;
 		else if (countBar_score == 20)
 		{
-			if (flag_levelChange == iw)
+			if (flag_levelChange)
 				levelDesign(3); 
 		}
 		else if (countBar_score == 39)
 			flag_levelChange = true;
 		else if (countBar_score == 40)
 		{
-			if (flag_levelChange == iw)
+			if (flag_levelChange)
 				levelDesign(4); 
 		}
 		else if (countBar_score == 59)
 			flag_levelChange = true;
 		else if (countBar_score == 60)
 		{
-			if (flag_levelChange == iw)
+			if (flag_levelChange)
 				levelDesign(5); 
 		}
 		else if (countBar_score == 100)
@@ -388,12 +387,11 @@ public class NewBallScript10 : MonoBehaviour
 	
 	public virtual IEnumerator OnCollisionEnter2D(Collision2D coll)
 	{
-		bool iw = true;
 		if (!isDoubleCollision)
 		{
 			// Any hit that does not match the ball's colour ends the game, and a wall counts as a
 			// wrong hit too.
-			if (((coll.gameObject.tag == "Blue"&&currentBallColor == 1) || (coll.gameObject.tag == "Green"&&currentBallColor == 2) || (coll.gameObject.tag == "Red"&&currentBallColor == 3)) && flag_response == iw)
+			if (((coll.gameObject.tag == "Blue"&&currentBallColor == 1) || (coll.gameObject.tag == "Green"&&currentBallColor == 2) || (coll.gameObject.tag == "Red"&&currentBallColor == 3)) && flag_response)
 			{
 				Destroy(particleObj);
 				particleObj = (GameObject)Instantiate(particlePrefabs, transform.position, Quaternion.identity);

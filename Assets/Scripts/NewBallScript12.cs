@@ -107,8 +107,6 @@ public class NewBallScript12 : MonoBehaviour {
 
     // Update method is called once per frame.
     public void Update() {
-        bool iw = true;
-
         // Update all bar position.
         if (barArray[0] != null) { // If we have no value, don't run this code because it causes an error.
             for (int i = 0; i < numOfBarMax; i++) {
@@ -134,22 +132,22 @@ public class NewBallScript12 : MonoBehaviour {
 
         // Level design by count.
         if (countBar_score == 10) {
-            if (flag_levelChange == iw)
+            if (flag_levelChange)
                 levelDesign(2);
         } else if (countBar_score == 19) {
             flag_levelChange = true;
         } else if (countBar_score == 20) {
-            if (flag_levelChange == iw)
+            if (flag_levelChange)
                 levelDesign(3);
         } else if (countBar_score == 29) {
             flag_levelChange = true;
         } else if (countBar_score == 40) {
-            if (flag_levelChange == iw)
+            if (flag_levelChange)
                 levelDesign(4);
         } else if (countBar_score == 59) {
             flag_levelChange = true;
         } else if (countBar_score == 60) {
-            if (flag_levelChange == iw)
+            if (flag_levelChange)
                 levelDesign(5);
         } else if (countBar_score == 100) {
             flag_levelChange = true;
@@ -369,8 +367,6 @@ public class NewBallScript12 : MonoBehaviour {
 
     // This method is called when a collision begins.
     public IEnumerator OnCollisionEnter2D(Collision2D coll) {
-        bool iw = true;
-
         // While the 0.3 second lock is active, collisions are ignored entirely, including ones
         // that would otherwise end the game.
         if (!isDoubleCollision) {
@@ -380,7 +376,7 @@ public class NewBallScript12 : MonoBehaviour {
                 || coll.gameObject.tag == "Yellow" && currentBallColor == 4) {
                 // A collision in the right colour still falls through to gameOver if it arrives
                 // while flag_response is false.
-                if (flag_response == iw) {
+                if (flag_response) {
                     Destroy(particleObj);
                     particleObj = (GameObject)Instantiate(particlePrefabs, transform.position, Quaternion.identity);
                     ballSoundEffect.audio.Play();

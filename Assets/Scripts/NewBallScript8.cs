@@ -122,8 +122,6 @@ public class NewBallScript8 : MonoBehaviour
 	}
 	
 	public void Update () {
-		bool iw = true;
-	
 		// Bars exist only after Start has run generateNewBar, so this guard skips frames before
 		// that.
 		if(barArray[0]!=null )
@@ -149,22 +147,22 @@ public class NewBallScript8 : MonoBehaviour
 		// threshold.
 		if(countBar_score ==10)
 		{
-			if(flag_levelChange==iw) levelDesign(2);
+			if(flag_levelChange) levelDesign(2);
 		}
 		else if(countBar_score ==19) flag_levelChange = true;
 		else if(countBar_score ==20)
 		{
-			if(flag_levelChange==iw) levelDesign(3);
+			if(flag_levelChange) levelDesign(3);
 		}
 		else if(countBar_score ==39) flag_levelChange = true;
 		else if(countBar_score ==40)
 		{
-			if(flag_levelChange==iw) levelDesign(4);
+			if(flag_levelChange) levelDesign(4);
 		}
 		else if(countBar_score ==59) flag_levelChange = true;
 		else if(countBar_score ==60)
 		{
-			if(flag_levelChange==iw) levelDesign(5);
+			if(flag_levelChange) levelDesign(5);
 		}
 		else if(countBar_score ==100) flag_levelChange = true;
 	}
@@ -432,15 +430,13 @@ public class NewBallScript8 : MonoBehaviour
 	}
 	
 	public IEnumerator OnCollisionEnter2D(Collision2D coll) {
-		bool x = true;
-
 		// While the 0.3 s lock from preventDoubleCollision runs, every collision is ignored,
 		// including wrong colours.
 		if(isDoubleCollision==false)
 		{	
 			if( (coll.gameObject.tag=="Blue" & currentBallColor ==1) || (coll.gameObject.tag=="Green" & currentBallColor ==2) || (coll.gameObject.tag=="Red" & currentBallColor ==3))
 			{		
-				if(flag_response == x)
+				if(flag_response)
 				{			
 					Destroy(particleObj);
 					particleObj = (GameObject)GameObject.Instantiate(particlePrefabs, transform.position, Quaternion.identity);
