@@ -117,13 +117,9 @@ public class NewBallScript12 : MonoBehaviour {
                 Quaternion rot = barArray[i].transform.rotation;
 
                 Vector3 vec = rot.eulerAngles;
-                float zRot;
-                zRot = r;
-                vec.z = zRot;
-                Vector3 template;
-                rot.eulerAngles = template = vec;
-                Quaternion newVariable;
-                barArray[i].transform.rotation = newVariable = rot;
+                vec.z = r;
+                rot.eulerAngles = vec;
+                barArray[i].transform.rotation = rot;
             }
         }
 
