@@ -15,7 +15,7 @@ public class tutorial_script : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		guiTexture.texture = tut_1;
-		(((GUITexture)GameObject.Find ("seq").GetComponent (typeof(GUITexture)))).guiTexture.texture = seq_1;
+		GameObject.Find ("seq").guiTexture.texture = seq_1;
 		}
 	
 	// Update is called once per frame
@@ -32,25 +32,25 @@ public class tutorial_script : MonoBehaviour {
 			if (pos.x < Screen.width / 2) { //сигнал листать страницу влево
 				if (guiTexture.texture == tut_1) {
 					guiTexture.texture = tut_3;
-					(((GUITexture)GameObject.Find ("seq").GetComponent (typeof(GUITexture)))).guiTexture.texture = seq_3;}
+					GameObject.Find ("seq").guiTexture.texture = seq_3;}
 				else if (guiTexture.texture == tut_2) {
 					guiTexture.texture = tut_1;
-					(((GUITexture)GameObject.Find ("seq").GetComponent (typeof(GUITexture)))).guiTexture.texture = seq_1;}
+					GameObject.Find ("seq").guiTexture.texture = seq_1;}
 				else {
 					// Any texture other than tut_1 or tut_2 counts as page 3.
 					guiTexture.texture = tut_2;
-					(((GUITexture)GameObject.Find ("seq").GetComponent (typeof(GUITexture)))).guiTexture.texture = seq_2;}
+					GameObject.Find ("seq").guiTexture.texture = seq_2;}
 			}
 			else { //сигнал листать страницу вправо
 				if (guiTexture.texture == tut_1) {
 					guiTexture.texture = tut_2;
-					(((GUITexture)GameObject.Find ("seq").GetComponent (typeof(GUITexture)))).guiTexture.texture = seq_2;}
+					GameObject.Find ("seq").guiTexture.texture = seq_2;}
 				else if (guiTexture.texture == tut_2) {
 					guiTexture.texture = tut_3;
-					(((GUITexture)GameObject.Find ("seq").GetComponent (typeof(GUITexture)))).guiTexture.texture = seq_3;}
+					GameObject.Find ("seq").guiTexture.texture = seq_3;}
 				else {
 					guiTexture.texture = tut_1;
-					(((GUITexture)GameObject.Find ("seq").GetComponent (typeof(GUITexture)))).guiTexture.texture = seq_1;}
+					GameObject.Find ("seq").guiTexture.texture = seq_1;}
 			}
 		}
 
